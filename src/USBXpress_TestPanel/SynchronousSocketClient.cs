@@ -10,6 +10,7 @@ namespace USBXpress_TestPanel
 {
     public class SynchronousSocketClient
     {
+        public static string serverName = "results-server.example";
 
 
         /// <summary>
@@ -102,7 +103,7 @@ namespace USBXpress_TestPanel
                 IPEndPoint remoteEP;
                   // Only the first resolved address is used, and the socket below is IPv4, so that
                   // address must be IPv4.
-                  remoteEP = new IPEndPoint(Dns.Resolve("results-server.example").AddressList[0],1667);
+                  remoteEP = new IPEndPoint(Dns.Resolve(serverName).AddressList[0],1667);
 
                 // Create a TCP/IP  socket.
                 Socket senderSock = new Socket(AddressFamily.InterNetwork,
