@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -81,11 +82,13 @@ public class SynchronousSocketClientTests
     }
 
     [Fact]
-    public void NoServerIsOnlyLogged()
+    public void NoServerIsOnlyLoggedAndTheSocketIsClosed()
     {
         SynchronousSocketClient.serverName = "127.0.0.1";
+        int openFiles = Directory.GetFiles("/proc/self/fd").Length;
 
         Assert.Null(Record.Exception(() => SynchronousSocketClient.StartClient(
             "ivan", "2026-12-13", "1200", "72", "1.5", "40", "35", "150")));
+        Assert.Equal(openFiles, Directory.GetFiles("/proc/self/fd").Length);
     }
 }

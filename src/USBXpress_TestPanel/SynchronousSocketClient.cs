@@ -147,6 +147,10 @@ namespace USBXpress_TestPanel
                     {
                         Console.WriteLine("Unexpected exception : {0}", e.ToString());
                     }
+                    finally
+                    {
+                        senderSock.Close();
+                    }
 
             }
             catch (Exception e)
