@@ -11,7 +11,7 @@ namespace USBXpress_TestPanel
     public class SLUSBXpressDLL
     {
 
-        #region   C onstants
+        #region   Constants
         public const byte SI_SUCCESS = 0x00;
         public const byte SI_DEVICE_NOT_FOUND = 0xFF;
         public const byte SI_INVALID_HANDLE = 0x01;
